@@ -215,7 +215,7 @@ namespace DRAVERIX.RALMEVEL.RALMEVEL1000
             AppData dat1 = new AppData();
             int count = 0;
             bool flag = false;
-            System.Xml.XmlReader xRead = System.Xml.XmlReader.Create(path);
+            using System.Xml.XmlReader xRead = System.Xml.XmlReader.Create(path);
             while (xRead.Read()) 
             {
                 // Name is matched for every node the reader visits, so these case labels must

@@ -101,6 +101,8 @@ public class JobTests
         AppData target = Sample();
         Assert.Throws<FormatException>(() => new FileTools().Read(path, target));
         Assert.Equal(Dump(Sample(), true), Dump(target, true));
+        // Read has released the file: nothing else holds it open.
+        File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
         File.Delete(path);
     }
 }
