@@ -214,7 +214,7 @@ namespace DRAVERIX.RALMEVEL.RALMEVEL1000
         {
             AppData dat1 = new AppData();
             int count = 0;
-            bool flag = false;
+            bool rootFound = false;
             using System.Xml.XmlReader xRead = System.Xml.XmlReader.Create(path);
             while (xRead.Read()) 
             {
@@ -225,7 +225,7 @@ namespace DRAVERIX.RALMEVEL.RALMEVEL1000
                 {
                     // Seeing the root element is the only check that the file came from this tool;
                     // without it the method returns false and copies nothing.
-                    case theNameOfCompany: flag = true; break;
+                    case theNameOfCompany: rootFound = true; break;
                     case "信道数据":
                     {
                         // Attributes are read by position, not name, so a file whose attributes
@@ -274,7 +274,7 @@ namespace DRAVERIX.RALMEVEL.RALMEVEL1000
             xRead.Close();
             // Channels absent from the file keep the AppData defaults in dat1, so they overwrite
             // dat with defaults rather than leaving old values.
-            if (flag == true)
+            if (rootFound)
             {
                 for (int i = 0; i < 99; i++)
                 {
