@@ -135,7 +135,7 @@ namespace DRAVERIX.RALMEVEL.RALMEVEL1000
         /// <summary>
         /// The caller owns the stream; it stays open after the save.
         /// </summary>
-        public void Save(Stream path,AppData dat)
+        public void Save(Stream stream,AppData dat)
         {
             System.Xml.XmlWriterSettings settings = new System.Xml.XmlWriterSettings();
             settings.Indent = true;
@@ -144,7 +144,7 @@ namespace DRAVERIX.RALMEVEL.RALMEVEL1000
             settings.NewLineOnAttributes = true;
             // The writer is created with default CloseOutput, so Close flushes the XML but leaves
             // the caller's stream open.
-            System.Xml.XmlWriter xWri = System.Xml.XmlWriter.Create(path, settings);
+            System.Xml.XmlWriter xWri = System.Xml.XmlWriter.Create(stream, settings);
             xWri.WriteStartDocument();
             xWri.WriteStartElement(theNameOfCompany);
 
