@@ -60,8 +60,7 @@ namespace DRAVERIX.RALMEVEL.RALMEVEL1000
             // The binder limits what the stream may instantiate to AppData, CHInfoData and
             // CHInfoData[]; a field of any other custom type must be added here or loading throws.
             b.Binder = new AppDataBinder();
-            AppData r = (AppData)b.Deserialize(s);
-            return r;
+            return (AppData)b.Deserialize(s);
         }
 
         private sealed class AppDataBinder : System.Runtime.Serialization.SerializationBinder
